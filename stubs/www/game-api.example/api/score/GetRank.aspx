@@ -1,0 +1,1 @@
+[{"id": "player", "rank": 1, "score": 100}]
