@@ -31,6 +31,24 @@ namespace UnityEngine
 		static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
+		// Back to a fresh start for a test: no objects, input, pending load or pause.
+		public static void Reset()
+		{
+			foreach (GameObject go in GameObject.all.ToArray())
+				Object.Destroy(go);
+			behaviours.Clear();
+			routines.Clear();
+			mouseEvents.Clear();
+			tapFingers.Clear();
+			Input.touches.Clear();
+			Input.keys.Clear();
+			drawList.Clear();
+			exceptions.Clear();
+			pendingLevel = null;
+			quit = false;
+			Time.timeScale = 1.0f;
+		}
+
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; }
 
