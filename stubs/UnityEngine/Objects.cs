@@ -219,7 +219,10 @@ namespace UnityEngine
 				copy.gameObject = go;
 				go.components.Add(copy);
 				if (copy is MonoBehaviour)
+				{
+					((MonoBehaviour)copy).started = false;
 					added.Add((MonoBehaviour)copy);
+				}
 			}
 			foreach (Transform child in transform.children)
 				child.gameObject.Copy(go.transform, added);
