@@ -75,7 +75,7 @@ public static class Play
 	{
 		Fresh();
 		Host.Step(3);
-		Tap("Main/Start/ori-bttn-start_00004");
+		Tap(Host.drawList.First(e => e.what.StartsWith("Main/Start/")).what);
 		Tap("Theme/theme_01_001");
 		Host.Tap(136 + 126 * ((stage - 1) % 8) + 50, 114 + 138 * ((stage - 1) / 8) + 50);
 		Host.Step(2);
