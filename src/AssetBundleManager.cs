@@ -74,7 +74,8 @@ public class AssetBundleManager : MonoBehaviour
 				print ("LoadAssetBundle : sceneName " + sceneName);
 			}
 		}
-		SendMessage("Loaded", false);
+		else
+			SendMessage("Loaded", false);
 	}
 	
 	public IEnumerator DownloadScenes(string sceneName, delegateDownLoaded function)

@@ -419,7 +419,7 @@ public class GameController : MonoBehaviour
         int rand = Random.Range(0, 100);
 
         int value = config.GetInt("AdMob", "FullBannerRatio");
-        if (value == 0 || rand < value)
+        if (PlayerPrefs.GetInt("RemoveAd") != 1 && (value == 0 || rand < value))
         {
             print("inter");
             RequestInterstital();
@@ -456,7 +456,7 @@ public class GameController : MonoBehaviour
         Config config = GetComponent<Config>();
 
         print("ban " + config.GetValue("AdMob", "ShowBanner"));
-        if (config.GetValue("AdMob", "ShowBanner") == "no")
+        if (config.GetValue("AdMob", "ShowBanner") == "no" || PlayerPrefs.GetInt("RemoveAd") == 1)
         {
             return;
         }
