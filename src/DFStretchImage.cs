@@ -37,15 +37,15 @@ public class DFStretchImage : DFImage
 			Rect	rtDraw = GetDrawRect();
 			GUI.DrawTexture(new Rect(rtDraw.x, rtDraw.y, 1, 1), textures[0]);
 			GUI.DrawTexture(new Rect(rtDraw.x +1, rtDraw.y, rtDraw.width-2, 1), textures[1]);
-			GUI.DrawTexture(new Rect(rtDraw.x + rtDraw.width-2, rtDraw.y, 1, 1), textures[2]);
+			GUI.DrawTexture(new Rect(rtDraw.x + rtDraw.width-1, rtDraw.y, 1, 1), textures[2]);
 			
 			GUI.DrawTexture(new Rect(rtDraw.x , rtDraw.y +1, 1, rtDraw.height-2), textures[3]);
 			GUI.DrawTexture(new Rect(rtDraw.x +1, rtDraw.y +1, rtDraw.width-2, rtDraw.height-2), textures[4]);
-			GUI.DrawTexture(new Rect(rtDraw.x + rtDraw.width-2, rtDraw.y +1, 1, rtDraw.height-2), textures[5]);
+			GUI.DrawTexture(new Rect(rtDraw.x + rtDraw.width-1, rtDraw.y +1, 1, rtDraw.height-2), textures[5]);
 			
-			GUI.DrawTexture(new Rect(rtDraw.x, rtDraw.y + rtDraw.height-2, 1, 1), textures[6]);
-			GUI.DrawTexture(new Rect(rtDraw.x +1, rtDraw.y + rtDraw.height-2, rtDraw.width-2, 1), textures[7]);
-			GUI.DrawTexture(new Rect(rtDraw.x + rtDraw.width-2, rtDraw.y +rtDraw.height-2, 1, 1), textures[8]);
+			GUI.DrawTexture(new Rect(rtDraw.x, rtDraw.y + rtDraw.height-1, 1, 1), textures[6]);
+			GUI.DrawTexture(new Rect(rtDraw.x +1, rtDraw.y + rtDraw.height-1, rtDraw.width-2, 1), textures[7]);
+			GUI.DrawTexture(new Rect(rtDraw.x + rtDraw.width-1, rtDraw.y +rtDraw.height-1, 1, 1), textures[8]);
 			
 			if (showDebug) {
 				Debug.Log("DrawMe : GetDrawRect() = " + GetDrawRect());
