@@ -75,7 +75,7 @@ public static class Play
 	{
 		Fresh();
 		Host.Step(3);
-		Tap("Main/Start/ori-bttn-start_00004");
+		Tap("Main/Start/ori-bttn-start_00003");
 		Tap("Theme/theme_01_001");
 		Host.Tap(136 + 126 * ((stage - 1) % 8) + 50, 114 + 138 * ((stage - 1) / 8) + 50);
 		Host.Step(2);
