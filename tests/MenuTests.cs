@@ -130,26 +130,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void CountdownShows321ThenPlays()
-	{
-		Play.Fresh();
-		Start();
-		Play.Tap("Theme/theme_01_001");
-		Play.Tap("Stage/original-stage-trophy00");
-		Host.Step(2);
-		Assert.Equal(MainGUI.GUIMode.READY, Play.Gui.GetMode());
-		foreach (string count in new[] { "Game/Count3", "Game/Count2", "Game/Count1" })
-		{
-			Host.Step(15);
-			Assert.NotNull(Play.Drawn(count));
-			Host.Step(15);
-		}
-		Host.Step(3);
-		Assert.Equal(MainGUI.GUIMode.PLAY, Play.Gui.GetMode());
-		Assert.Null(Play.Drawn("Game/Count1"));
-	}
-
-	[Fact]
 	public void WheelSpringsBackToZeroAfterRelease()
 	{
 		Play.IntoStage(1);

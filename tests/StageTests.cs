@@ -76,18 +76,27 @@ public class StageTests
 	}
 
 	[Fact]
-	public void CountdownThenPlayRunsTheTimerAndHidesTheBanner()
+	public void CountdownThenPlayRunsTheTimerRestartsBaysAndAnimationsAndHidesTheBanner()
 	{
 		Play.Fresh("city1 1");
+		GameObject tree = new GameObject("Tree");
+		tree.AddComponent<Animation>().AddClip(new AnimationClip(), "sway");
+		tree.AddComponent<ObjectAnimation>().ani = tree.animation.clip;
+		ParkingZoneTrigger bay = GameObject.Find("Parking 1").GetComponent<ParkingZoneTrigger>();
 		Host.Step(5);
 		Assert.Equal(MainGUI.GUIMode.READY, Mode);
-		Assert.NotNull(Play.Drawn("Game/Count3"));
 		Assert.False(AdMobAndroid.bannerHidden);
-		Host.Step(60);
-		Assert.NotNull(Play.Drawn("Game/Count1"));
-		Host.Step(35);
+		bay.enteredColliderCount = 3;
+		foreach (string count in new[] { "Game/Count3", "Game/Count2", "Game/Count1" })
+		{
+			Assert.NotNull(Play.Drawn(count));
+			Host.Step(30);
+		}
+		Host.Step(10);
 		Assert.Equal(MainGUI.GUIMode.PLAY, Mode);
 		Assert.True(AdMobAndroid.bannerHidden);
+		Assert.Equal(0, bay.enteredColliderCount);
+		Assert.True(tree.animation.IsPlaying("sway"));
 		int time = Play.Gui.GetGameTime();
 		Host.Step(30);
 		Assert.InRange(Play.Gui.GetGameTime() - time, 95, 105);
