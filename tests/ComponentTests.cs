@@ -210,7 +210,7 @@ public class ComponentTests
 		Renderer look = go.AddComponent<Renderer>();
 		go.AddComponent<WebTest>().url = picture;
 		NScript script = go.AddComponent<NScript>();
-		string printed = ServiceTests.Out(() =>
+		string printed = Play.Out(() =>
 		{
 			go.AddComponent<LoadJSON>();
 			Host.Step(3);

@@ -12,19 +12,12 @@ public class MainMenuTests
 		Play.Fresh();
 		Host.Step();
 		Assert.DoesNotContain(Host.drawList, e => e.what.Contains("buttonBanner"));
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
+		string log = Play.Out(() =>
 		{
 			Host.Tap(113 + 108, 327 + 41);
 			Host.Step(3);
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		Assert.Contains("OpenURL " + File.ReadAllText(Path.Combine(Play.Root, "stubs/www/www.game-studio.example/RP3D/buttonBannerURL_android.txt")).Trim(), log.ToString());
+		});
+		Assert.Contains("OpenURL " + File.ReadAllText(Path.Combine(Play.Root, "stubs/www/www.game-studio.example/RP3D/buttonBannerURL_android.txt")).Trim(), log);
 		Assert.Equal(MainGUI.GUIMode.MAIN_MENU, Play.Gui.GetMode());
 		Assert.NotNull(Play.Drawn("Main/original-main-back"));
 		Assert.NotNull(Play.Drawn("Main/original-main-ranking"));

@@ -13,22 +13,6 @@ public class MenuTests
 		Host.Step();
 	}
 
-	static string Out(Action act)
-	{
-		TextWriter old = Console.Out;
-		StringWriter sw = new StringWriter();
-		Console.SetOut(sw);
-		try
-		{
-			act();
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return sw.ToString();
-	}
-
 	[Theory]
 	[InlineData(0, true)]
 	[InlineData(1, false)]
@@ -187,7 +171,7 @@ public class MenuTests
 		}
 		Assert.Equal(MainGUI.GUIMode.MAIN_UPDATE, Play.Gui.GetMode());
 		Assert.NotNull(Play.Drawn(bar));
-		Assert.Contains("OpenURL market://", Out(() => Play.Tap("updatenow/UpdateBttn_OK_001")));
+		Assert.Contains("OpenURL market://", Play.Out(() => Play.Tap("updatenow/UpdateBttn_OK_001")));
 		Play.Tap("updatenow/UpdateBttn_X_001");
 		Assert.Equal(MainGUI.GUIMode.MAIN_MENU, Play.Gui.GetMode());
 		Host.Step();

@@ -56,6 +56,23 @@ public static class Play
 	public static GameController Game { get { return Camera.GetComponent<GameController>(); } }
 	public static GameObject Car { get { return GameObject.Find("DorvotroCar1"); } }
 
+	// What the game prints while run runs.
+	public static string Out(Action run)
+	{
+		TextWriter old = Console.Out;
+		StringWriter w = new StringWriter();
+		Console.SetOut(w);
+		try
+		{
+			run();
+		}
+		finally
+		{
+			Console.SetOut(old);
+		}
+		return w.ToString();
+	}
+
 	public static DrawEntry Drawn(string what)
 	{
 		return Host.drawList.FirstOrDefault(e => e.what == what);

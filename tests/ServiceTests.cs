@@ -41,22 +41,6 @@ public class ServiceTests
 		return new GameObject("Main Camera");
 	}
 
-	public static string Out(Action run)
-	{
-		TextWriter old = Console.Out;
-		StringWriter w = new StringWriter();
-		Console.SetOut(w);
-		try
-		{
-			run();
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return w.ToString();
-	}
-
 	// The start button's picture is animated: tap its place.
 	static void TapStart()
 	{
@@ -143,7 +127,7 @@ public class ServiceTests
 		Host.Tap(186, 164);
 		Host.Step(4);
 		Assert.Equal(MainGUI.GUIMode.READY, Play.Gui.GetMode());
-		string printed = Out(() =>
+		string printed = Play.Out(() =>
 		{
 			Play.Tap(url + "banner_android.png");
 			Host.Step();
@@ -195,7 +179,7 @@ public class ServiceTests
 	{
 		GameNetwork net = Bare().AddComponent<GameNetwork>();
 		List<string> got = new List<string>();
-		string sent = Out(() =>
+		string sent = Play.Out(() =>
 		{
 			net.PlayLog("me", got.Add);
 			net.CreateID("me", "pw", got.Add);
@@ -220,7 +204,7 @@ public class ServiceTests
 		GameNetwork net = Bare(Www()).AddComponent<GameNetwork>();
 		net.isTest = true;
 		List<string> got = new List<string>();
-		string sent = Out(() =>
+		string sent = Play.Out(() =>
 		{
 			net.SetScore("me", 7, got.Add);
 			Host.Step();

@@ -47,10 +47,7 @@ public class StageTests
 	[Fact]
 	public void StageButtonLoadsTheStageWithTheCarAtStartAndLogsPlay()
 	{
-		StringWriter output = new StringWriter();
-		TextWriter stdout = Console.Out;
-		Console.SetOut(output);
-		try
+		string output = Play.Out(() =>
 		{
 			Play.Fresh();
 			Host.Step(3);
@@ -63,15 +60,11 @@ public class StageTests
 			GameObject.Find("StartPosion").transform.position = new Vector3(5, 0, 7);
 			Yaw("StartPosion", 30);
 			Host.Step(2);
-		}
-		finally
-		{
-			Console.SetOut(stdout);
-		}
+		});
 		Assert.True((Play.Car.transform.position - new Vector3(5, 0, 7)).magnitude < 0.01f);
 		Assert.Equal(30, Play.Car.transform.eulerAngles.y, 2);
 		Assert.Same(Play.Car.transform, Play.Camera.GetComponent<SmoothFollow>().target);
-		Assert.Contains("Send : http://game-api.example/api/Log/PlayLog.aspx?", output.ToString());
+		Assert.Contains("Send : http://game-api.example/api/Log/PlayLog.aspx?", output);
 		Assert.Empty(Host.exceptions);
 	}
 
