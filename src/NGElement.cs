@@ -84,8 +84,6 @@ public class NGElement
   {
     if (texture == null)
       return;
-    if (showDebug)
-      Debug.Log("GetPosition() = " + GetPosition());
     NGG.DrawTextureRatio(NGGUI.LAYOUT.LayoutLT, GetPosition(), texture);
   }
 

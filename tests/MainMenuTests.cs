@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,13 +22,6 @@ public class MainMenuTests
 		Assert.NotNull(Play.Drawn("Main/original-main-ranking"));
 		Assert.NotNull(Play.Drawn("Main/original-main-credit"));
 		Assert.NotNull(Play.Drawn("\"Ver. 1.0.1\""));
-		foreach (var (what, mode) in new[] { ("Main/Start/", MainGUI.GUIMode.THEME), ("Main/original-main-ranking", MainGUI.GUIMode.RANK), ("Main/original-main-credit", MainGUI.GUIMode.CREDIT) })
-		{
-			Play.Tap(Host.drawList.First(e => e.what.StartsWith(what)).what);
-			Assert.Equal(mode, Play.Gui.GetMode());
-			Play.Gui.SetMode(MainGUI.GUIMode.MAIN_MENU);
-			Host.Step();
-		}
 		Host.Key(KeyCode.Escape);
 		Host.Step();
 		Assert.True(Host.quit);

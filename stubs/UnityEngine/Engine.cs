@@ -10,11 +10,11 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None, Escape, Return, Space }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-	public enum ImagePosition { ImageLeft, ImageAbove, ImageOnly, TextOnly }
-	public enum SystemLanguage { English, Korean, Japanese, Chinese, Unknown }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
+	public enum KeyCode { Escape }
+	public enum ScaleMode { StretchToFill }
+	public enum ImagePosition { ImageLeft }
+	public enum SystemLanguage { English }
 
 	public static class Time
 	{
@@ -208,6 +208,6 @@ namespace UnityEngine
 		public byte[] bytes { get { return data; } }
 		public string text { get { return data == null ? "" : Encoding.UTF8.GetString(data); } }
 		public Texture2D texture { get { return new Texture2D(Resources.PlaceholderSize, Resources.PlaceholderSize) { name = url }; } }
-		public AssetBundle assetBundle { get { return data == null ? null : new AssetBundle { name = url, bytes = data }; } }
+		public AssetBundle assetBundle { get { return data == null ? null : new AssetBundle { name = url }; } }
 	}
 }

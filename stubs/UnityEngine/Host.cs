@@ -34,10 +34,7 @@ namespace UnityEngine
 		// Back to a fresh start for a test: no objects, input, pending load or pause.
 		public static void Reset()
 		{
-			foreach (GameObject go in GameObject.all.ToArray())
-				Object.Destroy(go);
-			behaviours.Clear();
-			routines.Clear();
+			DestroyAll();
 			mouseEvents.Clear();
 			tapFingers.Clear();
 			Input.touches.Clear();
@@ -67,11 +64,7 @@ namespace UnityEngine
 		// Destroys every object and builds the named scene, as a level load does.
 		public static void LoadScene(string name)
 		{
-			foreach (GameObject go in GameObject.all.ToArray())
-				if (go.transform.parent == null)
-					Object.Destroy(go);
-			behaviours.Clear();
-			routines.Clear();
+			DestroyAll();
 			Application.loadedLevelName = name;
 			Action build;
 			if (scenes.TryGetValue(name, out build))
@@ -82,6 +75,14 @@ namespace UnityEngine
 
 		// Any object of the scene by name, active or not.
 		public static GameObject FindObject(string name) { return GameObject.all.FirstOrDefault(g => g.name == name); }
+
+		static void DestroyAll()
+		{
+			foreach (GameObject go in GameObject.all.ToArray())
+				Object.Destroy(go);
+			behaviours.Clear();
+			routines.Clear();
+		}
 
 		// A click at a screen point (origin top left): mouse down and up, and a touch for one frame.
 		public static void Tap(float x, float y)

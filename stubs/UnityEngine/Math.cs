@@ -92,19 +92,8 @@ namespace UnityEngine
 		{
 			Vector3 f = forward.normalized;
 			Vector3 r = Vector3.Cross(upwards, f).normalized;
-			if (r.magnitude < 1e-5f)
-				return FromToForward(f);
 			Vector3 u = Vector3.Cross(f, r);
 			return FromBasis(r, u, f);
-		}
-
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-		static Quaternion FromToForward(Vector3 f)
-		{
-			Vector3 axis = Vector3.Cross(Vector3.forward, f);
-			float angle = (float)(Math.Acos(Mathf.Clamp(Vector3.Dot(Vector3.forward, f), -1, 1)) * 180 / Math.PI);
-			return axis.magnitude < 1e-5f ? (angle > 90 ? AngleAxis(180, Vector3.up) : identity) : AngleAxis(angle, axis);
 		}
 
 		static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
@@ -237,13 +226,10 @@ namespace UnityEngine
 
 		public static Color white { get { return new Color(1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 	}
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
@@ -278,6 +264,5 @@ namespace UnityEngine
 		static System.Random random = new System.Random();
 
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 	}
 }

@@ -25,8 +25,6 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
-		public override bool Equals(object o) { return ReferenceEquals(this, o); }
-		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static Object Instantiate(Object original)
@@ -112,7 +110,6 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public static GameObject Find(string name)
 		{
@@ -294,7 +291,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 position
@@ -425,15 +421,9 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
 
-		public int subMeshCount { get { return subMeshes.Count; } set { while (subMeshes.Count < value) subMeshes.Add(new int[0]); } }
+		public int subMeshCount { get { return subMeshes.Count; } }
 		public int[] triangles { get { return subMeshes.SelectMany(t => t).ToArray(); } set { subMeshes = new List<int[]> { value }; } }
 		public int[] GetTriangles(int submesh) { return subMeshes[submesh]; }
-
-		public void SetTriangles(int[] triangles, int submesh)
-		{
-			subMeshCount = submesh + 1;
-			subMeshes[submesh] = triangles;
-		}
 	}
 
 	public class MeshFilter : Component
@@ -452,7 +442,6 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point;
 		public Vector3 normal;
 	}
 
@@ -460,7 +449,6 @@ namespace UnityEngine
 	{
 		public ContactPoint[] contacts = new ContactPoint[0];
 		public Vector3 relativeVelocity;
-		public GameObject gameObject;
 	}
 
 	public class GUIText : Behaviour
@@ -485,14 +473,10 @@ namespace UnityEngine
 		}
 
 		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void Apply() { }
 	}
 
-	public class AssetBundle : Object
-	{
-		public byte[] bytes;
-	}
+	public class AssetBundle : Object { }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public class AddComponentMenu : Attribute
