@@ -87,6 +87,7 @@ public class StageTests
 		}
 		Host.Step(10);
 		Assert.Equal(MainGUI.GUIMode.PLAY, Mode);
+		Assert.Equal(40, (Play.Camera.transform.position - Play.Car.transform.position).magnitude, 0);
 		Assert.True(AdMobAndroid.bannerHidden);
 		Assert.Equal(0, bay.enteredColliderCount);
 		Assert.True(tree.animation.IsPlaying("sway"));

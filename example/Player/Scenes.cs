@@ -14,11 +14,13 @@ public static class Scenes
 	}
 
 	// MainGUI goes before GameController, whose Start calls into it; a stage's ParkingTrigger too,
-	// so that its Start finds GameController before StartLevel restarts it.
+	// so that its Start finds GameController before StartLevel restarts it; SmoothFollow too, so that
+	// its Start sets its own distance before the level asks it for the zoom-out distance.
 	static GameObject MainCamera(MainGUI.GUIMode mode, ParkingZoneTrigger[] bays)
 	{
 		GameObject camera = new GameObject("Main Camera");
 		camera.AddComponent<Camera>();
+		camera.AddComponent<SmoothFollow>();
 		camera.AddComponent<MainGUI>().guiMode = mode;
 		if (bays != null)
 			camera.AddComponent<ParkingTrigger>().parkingZone = bays;
@@ -28,7 +30,6 @@ public static class Scenes
 		camera.AddComponent<GUICredit>();
 		camera.AddComponent<Config>();
 		camera.AddComponent<OilManager>();
-		camera.AddComponent<SmoothFollow>();
 		return camera;
 	}
 
