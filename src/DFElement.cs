@@ -155,9 +155,9 @@ public class DFElement
 
         foreach (DFElement ele in childs.ToArray())
         {
-            ele.Remove();
             if (ele.Equals(e))
             {
+                ele.Remove();
                 childs.Remove(e);
             }
         }
@@ -192,7 +192,7 @@ public class DFElement
 
     public virtual Rect GetDrawRect()
     {
-        if (this.rtDraw.Equals(new Rect(0f, 0f, 0f, 0f)))
+        if (this.resetDrawRect || this.rtDraw.Equals(new Rect(0f, 0f, 0f, 0f)))
         {
             if (this.parent != null)
                 this.rtDraw = DFGUI.InParent(this.layout, this.rect, parent.GetDrawRect());

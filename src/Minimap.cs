@@ -110,6 +110,9 @@ public class Minimap : MonoBehaviour
 	{
 		foreach (Place pl in placeList) {
 			if (pl.objectName == name) {
+				int i = placeList.IndexOf(pl);
+				eMinimap.Remove(listPlace[i]);
+				listPlace.RemoveAt(i);
 				placeList.Remove(pl);
 				break;
 			}

@@ -90,6 +90,29 @@ public class LibraryTests
 		Host.Step(10);
 		Assert.Equal(0, angles.Last());
 		Assert.Equal(new[] { "toggle False", "click", "down", "up" }, log);
+
+		// Removing one child keeps its siblings' subtrees; a moved parent takes its children along;
+		// a removed minimap place takes its marker.
+		DFElement panel = root.Add(new DFElement(DFGUI.LayOut.LeftTop, new Rect(20, 250, 100, 100), "panel"));
+		panel.Add(new DFButton(DFGUI.LayOut.LeftTop, new Rect(10, 10, 50, 20), "panel btn", e => log.Add("panel click")));
+		DFElement crop = root.Add(new DFCropElement(DFGUI.LayOut.LeftTop, new Rect(200, 300, 50, 50), new Rect(0, 0, 50, 50), "crop"));
+		map.txQuest = (Texture)Resources.Load("quest");
+		map.AddPlace(new Vector2(), "Parking 1");
+		map.AddPlace(new Vector2(), "Parking 2");
+		new GameObject("Parking 1").transform.position = new Vector3(100, 0, 100);
+		new GameObject("Parking 2").transform.position = new Vector3(-100, 0, -100);
+		Host.Step();
+		Rect place2 = Host.drawList.Last(e => e.what == "quest").rect;
+		root.Remove(crop);
+		panel.SetRect(new Rect(70, 250, 100, 100));
+		map.RemovePlace("Parking 1");
+		Host.Step(2);
+		Assert.Null(Drawn("crop"));
+		Assert.Equal(new Rect(160, 520, 100, 40), Drawn("panel btn").rect);
+		Host.Tap(210, 540);
+		Host.Step(2);
+		Assert.Equal("panel click", log.Last());
+		Assert.Equal(new[] { place2 }, Host.drawList.Where(e => e.what == "quest").Select(e => e.rect));
 		Assert.Empty(Host.exceptions);
 	}
 
