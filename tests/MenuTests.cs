@@ -158,7 +158,7 @@ public class MenuTests
 	[InlineData("1.0.1", "0", null)]
 	public void UpdatePopupOnlyWhenVersionsDiffer(string version, string stage, string bar)
 	{
-		string root = Path.Combine(Path.GetTempPath(), "rp3d-tests", Guid.NewGuid().ToString("N"));
+		string root = Path.Combine(Path.GetTempPath(), "parking-tests", Guid.NewGuid().ToString("N"));
 		string dir = Path.Combine(root, "www.parking-config.example", "RP3D");
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "config.txt"), "[Update]\nversionAndroid=" + version + "\nstage=" + stage + "\n");

@@ -16,7 +16,7 @@ public static class Play
 	static string FindRoot()
 	{
 		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "RealParking3D.slnx")))
+		while (!File.Exists(Path.Combine(dir, "Parking.slnx")))
 			dir = Path.GetDirectoryName(dir);
 		return dir;
 	}
@@ -35,7 +35,7 @@ public static class Play
 	public static void Fresh(string scene = "stage0", string wwwRoot = null)
 	{
 		Host.Reset();
-		Host.DataPath = Path.Combine(Path.GetTempPath(), "rp3d-tests", Guid.NewGuid().ToString("N"));
+		Host.DataPath = Path.Combine(Path.GetTempPath(), "parking-tests", Guid.NewGuid().ToString("N"));
 		Host.WwwRoot = wwwRoot ?? Path.Combine(Root, "stubs", "www");
 		SetStatic(typeof(GameController), "bFirstStart", true);
 		SetStatic(typeof(GameController), "enableLifeCash", false);

@@ -25,7 +25,7 @@ public class ServiceTests
 	// A www root holding only this config file, or nothing.
 	public static string Www(string config = null)
 	{
-		string root = Path.Combine(Path.GetTempPath(), "rp3d-tests", Guid.NewGuid().ToString("N"));
+		string root = Path.Combine(Path.GetTempPath(), "parking-tests", Guid.NewGuid().ToString("N"));
 		string dir = Path.Combine(root, "www.parking-config.example", "RP3D");
 		Directory.CreateDirectory(dir);
 		if (config != null)

@@ -152,7 +152,7 @@ public class StageTests
 	public void LevelClearSavesTheRecordShowsThePopupAndGoesOn(int stage, string next)
 	{
 		string src = Path.Combine(Play.Root, "stubs", "www");
-		string www = Path.Combine(Path.GetTempPath(), "rp3d-tests", Guid.NewGuid().ToString("N"));
+		string www = Path.Combine(Path.GetTempPath(), "parking-tests", Guid.NewGuid().ToString("N"));
 		foreach (string file in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
 		{
 			string copy = Path.Combine(www, Path.GetRelativePath(src, file));
