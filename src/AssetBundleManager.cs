@@ -64,6 +64,8 @@ public class AssetBundleManager : MonoBehaviour
 			else
 			{
 				print ("LoadAssetBundle : url " + url);
+				if (bundle != null)
+					bundle.Unload(false);
 				bundle = download.assetBundle;
 				
 				SendMessage("Loaded", true);

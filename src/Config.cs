@@ -53,7 +53,7 @@ public class Config : MonoBehaviour {
 
     void Parsing(string text)
     {
-        string CurrentSection = string.Empty;
+        string CurrentSection = null;
         string SectionMarker = "#";
 
         string[] arrLine = text.Split('\n');

@@ -15,7 +15,7 @@ public class DFInput
 		DFTouch.TouchPhase phase;
 		Touch touch = Input.GetTouch (index);
 		
-		if (touch.phase == UnityEngine.TouchPhase.Ended)
+		if (touch.phase == UnityEngine.TouchPhase.Ended || touch.phase == UnityEngine.TouchPhase.Canceled)
 		{
 			phase = DFTouch.TouchPhase.Ended;
 		}

@@ -626,6 +626,7 @@ public class GameController : MonoBehaviour
 		
 		CreateNetwork();
 		
+		totalLevel = stageObject.Length - 1;
 		StartLevel ();
 	}
 

@@ -9,28 +9,28 @@ public class GameNetwork : DorvotroNetwork
     public void CreateID(string id, string pw, delegateResult function)
     {
         UnityEngine.MonoBehaviour.print("CreateID");
-        string url = "acc/CreateID.aspx?id="+id+"&pw="+pw;
+        string url = "acc/CreateID.aspx?id="+UnityEngine.WWW.EscapeURL(id)+"&pw="+UnityEngine.WWW.EscapeURL(pw);
 
         Send (url, function);
     }
 
     public void LogIn(string id, string pw, delegateResult function)
     {
-        string url = "acc/LogIn.aspx?id="+id+"&pw="+pw;
+        string url = "acc/LogIn.aspx?id="+UnityEngine.WWW.EscapeURL(id)+"&pw="+UnityEngine.WWW.EscapeURL(pw);
 
         Send (url, function);
     }
 
     public void SetScore(string id, int score, delegateResult function)
     {
-        string url = "score/SetScore.aspx?id="+id+"&gc="+gameCode+"&sc="+score;
+        string url = "score/SetScore.aspx?id="+UnityEngine.WWW.EscapeURL(id)+"&gc="+gameCode+"&sc="+score;
 
         Send (url, function);
     }
 
     public void GetRank(string id, delegateResult function)
     {
-        string url = "score/GetRank.aspx?id="+id+"&gc="+gameCode;
+        string url = "score/GetRank.aspx?id="+UnityEngine.WWW.EscapeURL(id)+"&gc="+gameCode;
 
         Send (url, function);
     }

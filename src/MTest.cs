@@ -23,7 +23,7 @@ public class MTest : MonoBehaviour
         if (time < remainTime)
         {
             go.renderer.enabled = !go.renderer.enabled;
-            remainTime = 0;
+            remainTime -= time;
         }
 	}
 }

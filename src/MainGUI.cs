@@ -960,7 +960,7 @@ public class MainGUI : MonoBehaviour {
 					SendMessage("SetDownHandler", false);
 					downHandler = false;
 					handlerID = -1;
-				}else if(rtGearBG.Contains(position)) {
+				}else if(touch.fingerId != stickID && rtGearBG.Contains(position)) {
 					ToggleGear();
 				}
 				

@@ -92,7 +92,10 @@ public class Minimap : MonoBehaviour
 		eMyPosition.SetRect(new Rect(rX+thePos.x-15, rY+thePos.y-15, 30, 30));
 		
 		for (int i = 0; i < placeList.Count; i++) {
-			Vector2	thePos2 = PositionOnMinimap(GameObject.Find(placeList[i].objectName).transform.position);
+			GameObject placeObject = GameObject.Find(placeList[i].objectName);
+			if (placeObject == null)
+				continue;
+			Vector2	thePos2 = PositionOnMinimap(placeObject.transform.position);
 			listPlace[i].SetRect(new Rect(thePos2.x+rX-(placeList[i].rect.width/2), thePos2.y+rY-(placeList[i].rect.height/2),
 			                              placeList[i].rect.width, placeList[i].rect.height));
 		}

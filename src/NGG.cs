@@ -60,6 +60,8 @@ public class NGG
   /// </param>
   public static void DrawTextureRatio(LAYOUT layoutType, Rect rect, Texture texture, bool showDebug = false)
   {
+    if (texture == null)
+      return;
     if (rect.width == 0)
       rect.width = texture.width;
     if (rect.height == 0)

@@ -60,7 +60,7 @@ public class NGGTime
   private Texture GetTimeTexture(int t)
   {
     Texture texture = null;
-    if (0 <= t && t <= 10)
+    if (0 <= t && t < 10)
     {
       texture = txTimeNums[t];
     }

@@ -19,13 +19,13 @@ public class NGJson
 
   public string GetData(int index, string key)
   {
-    string[] temp = data[ index ].Split( new string[]{key + "\": "}, StringSplitOptions.None );
+    string[] temp = data[ index ].Split( new string[]{"\"" + key + "\": "}, StringSplitOptions.None );
     if ( temp.Length > 1 && temp[ 1 ] != null )
     {
       string[] temp2 = temp[ 1 ].Split( new char[]{','} );
       if (temp2[0][0] == '"')
       {
-        string[] temp3 = temp2[0].Split( new char[]{'"'} );
+        string[] temp3 = temp[1].Split( new char[]{'"'} );
         temp2[ 0 ] = temp3[ 1 ];
       }
       return temp2[ 0 ];

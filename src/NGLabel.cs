@@ -14,7 +14,7 @@ public class NGLabel : NGElement
   {
     this.rtArea = this.rect;
     this.text = text;
-    this.gs = gs;
+    this.gs = new GUIStyle(gs);
     this.gs.fontSize = (int)(this.gs.fontSize * NGG.GetRatio());
   }
   

@@ -223,6 +223,7 @@ public class OilManager : MonoBehaviour
     MakeFrame();
     ChangeCount(count);
     cashCount = PlayerPrefs.GetInt("CashOilCount");
+    numOilCount.ChangeNumber(cashCount);
   }
 
   public void Update()

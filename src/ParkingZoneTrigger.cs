@@ -48,7 +48,7 @@ public class ParkingZoneTrigger : MonoBehaviour
 		
 		if( bSendMessage == true && IsEnter() == true && targetMessage )
 		{
-			SendMessage ("MsgEntered", animationIndex);
+			targetMessage.SendMessage ("MsgEntered", animationIndex);
 		}
 	}
 	

@@ -135,7 +135,7 @@ public class SmoothFollow : MonoBehaviour
 		
 		if( smoothMode  )
 		{
-			GameObject carObject = GameObject.Find("DorvotroCar");
+			GameObject carObject = GameObject.Find(RP3D.GetCarName());
 			
 			if(carObject)
 			{
@@ -144,8 +144,7 @@ public class SmoothFollow : MonoBehaviour
 				if( carScript )
 				{
 					float speed = carScript.GetSpeed();				
-					// Finds the object named "DorvotroCar", not GetCarName; speed 0 gives 34, 13.5
-					// gives 44, and faster speeds go past maxDistance.
+					// Speed 0 gives 34, 13.5 gives 44, and faster speeds go past maxDistance.
 					distance = minDistance + (maxDistance-minDistance)*speed/(13.5f);
 				}
 			}

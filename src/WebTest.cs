@@ -22,6 +22,7 @@ public class WebTest : MonoBehaviour
     	yield return www;
     	
     	
-    	renderer.material.mainTexture = www.texture;
+    	if (www.error == null)
+    		renderer.material.mainTexture = www.texture;
 	}
 }

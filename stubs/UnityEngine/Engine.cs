@@ -10,7 +10,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended }
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum KeyCode { Escape }
 	public enum ScaleMode { StretchToFill }
 	public enum ImagePosition { ImageLeft }
@@ -202,6 +202,8 @@ namespace UnityEngine
 			else
 				error = "404 Not Found";
 		}
+
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 
 		public bool isDone { get { return Host.frameCount > frame; } }
 		public float progress { get { return isDone ? 1.0f : 0.0f; } }

@@ -31,6 +31,16 @@ namespace UnityEngine
 		public bool stretchWidth;
 		public bool stretchHeight;
 		public ImagePosition imagePosition;
+
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other)
+		{
+			fontSize = other.fontSize;
+			normal = other.normal;
+			stretchWidth = other.stretchWidth;
+			stretchHeight = other.stretchHeight;
+			imagePosition = other.imagePosition;
+		}
 	}
 
 	public class DrawEntry

@@ -476,7 +476,10 @@ namespace UnityEngine
 		public void Apply() { }
 	}
 
-	public class AssetBundle : Object { }
+	public class AssetBundle : Object
+	{
+		public void Unload(bool unloadAllLoadedObjects) { }
+	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public class AddComponentMenu : Attribute
