@@ -47,6 +47,14 @@ public class ComponentTests
 		orbit.Drag(new Vector2(900, 900));
 		Host.Step();
 		Near(Behind(car.transform.position, 34, 55, 180), Play.Camera.transform.position);
+		// Smooth mode takes the distance from the numbered car's speed: near 13.5 it is near 44.
+		GameObject numbered = new GameObject("DorvotroCar1");
+		numbered.AddComponent<Rigidbody>().velocity = new Vector3(0, 0, 13.5f);
+		numbered.AddComponent<Car>();
+		orbit.target = numbered.transform;
+		orbit.SetSmoothMode(true);
+		Host.Step();
+		Assert.Equal(44, (Play.Camera.transform.position - Vector3.zero).magnitude, 0);
 
 		GameObject intro = new GameObject("Intro");
 		Camera view = intro.AddComponent<Camera>();
@@ -117,6 +125,13 @@ public class ComponentTests
 		Assert.True(door.IsPlaying("C_stage2_mod"));
 		doorTrigger.MsgEntered(2);
 		Assert.True(door.IsPlaying("C_stage2_mod2"));
+		ParkingZoneTrigger bay = new GameObject("Bay").AddComponent<ParkingZoneTrigger>();
+		bay.bSendMessage = true;
+		bay.targetMessage = doorTrigger.gameObject;
+		bay.animationIndex = 1;
+		for (int i = 0; i < 4; i++)
+			bay.SendMessage("OnTriggerEnter", car);
+		Assert.True(door.IsPlaying("C_stage2_mod"));
 
 		Host.Step(10);
 		Assert.False(npc.isPlaying || crane.isPlaying);

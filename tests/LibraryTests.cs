@@ -113,6 +113,9 @@ public class LibraryTests
 		Host.Step(2);
 		Assert.Equal("panel click", log.Last());
 		Assert.Equal(new[] { place2 }, Host.drawList.Where(e => e.what == "quest").Select(e => e.rect));
+		// A place whose object is gone stops nothing.
+		map.AddPlace(new Vector2(), "Gone");
+		Host.Step();
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -156,6 +159,13 @@ public class LibraryTests
 		Host.Step();
 		Assert.Null(Drawn("original-garage/garage-lock"));
 		Assert.Equal(new[] { "stage 7", "sprite", "car" }, log);
+
+		// Labels sharing a style each scale their own copy once.
+		NGG.SetRatio(2);
+		GUIStyle shared = new GUIStyle { fontSize = 10 };
+		NGLabel[] labels = { new NGLabel(LAYOUT.LayoutLT, new Rect(), "a", shared), new NGLabel(LAYOUT.LayoutLT, new Rect(), "b", shared) };
+		Assert.Equal(new[] { 20, 20, 10 }, labels.Select(l => Play.Get<GUIStyle>(l, "gs").fontSize).Append(shared.fontSize));
+		NGG.SetRatio(1);
 	}
 
 	[Fact]
@@ -167,6 +177,8 @@ public class LibraryTests
 		Assert.Equal(2, json.GetCount());
 		Assert.Equal("lee 95", json.GetData(1, "id") + " " + json.GetData(1, "score"));
 		Assert.Equal("", json.GetData(0, "rank"));
+		json = new NGJson("[{\"userid\": \"x1\", \"id\": \"kim\", \"name\": \"Kim, Lee\"}]");
+		Assert.Equal("kim / Kim, Lee", json.GetData(0, "id") + " / " + json.GetData(0, "name"));
 	}
 
 	[Theory]
@@ -206,12 +218,15 @@ public class LibraryTests
 		NGNum num = new NGNum(LAYOUT.LayoutLT, new Rect(0, 0, 1000, 100), "d{0}", number, -10, reverse);
 		NGTime clock = new NGTime(LAYOUT.LayoutLT, new Rect(0, 200, 0, 0), "d{0}", centis);
 		NGGTime gclock = new NGGTime("d", new NGSize(18, 33), new NGSize(6, 23), new Rect(-6, 8, 14, 23));
-		Start(() => { num.Draw(); clock.Draw(); gclock.Draw(LAYOUT.LayoutLT, new Rect(0, 400, 18, 33), centis); });
+		Start(() => { num.Draw(); clock.Draw(); gclock.Draw(LAYOUT.LayoutLT, new Rect(0, 400, 18, 33), centis);
+			gclock.Draw(LAYOUT.LayoutLT, new Rect(0, 600, 18, 33), centis + 100 * 60 * 100); });
 		Host.Step();
 		Func<float, IEnumerable<DrawEntry>> row = y => Host.drawList.Where(e => e.rect.y >= y && e.rect.y < y + 100).OrderBy(e => e.rect.x);
 		Assert.Equal(digits, string.Join(" ", row(0).Select(e => e.what + "@" + e.rect.x)));
 		Assert.Equal(time, string.Join(" ", row(200).Select(e => e.what)));
 		Assert.Equal(time, string.Join(" ", row(400).Select(e => e.what)));
 		Assert.Equal("0 18 30 42 60 72 84 102", string.Join(" ", row(400).Select(e => e.rect.x)));
+		// 100 minutes more: NGGTime has no digit for the tens of minutes past 9.
+		Assert.Equal(time.Substring(3), string.Join(" ", row(600).Select(e => e.what)));
 	}
 }

@@ -136,6 +136,11 @@ public class MenuTests
 		float x = stick.x + stick.width / 2;
 		Host.Touch(3, TouchPhase.Began, x, stick.y + stick.height / 2);
 		Host.Step();
+		Host.Touch(3, TouchPhase.Ended, x, stick.y + stick.height / 2);
+		Host.Step();
+		Assert.True(Play.Game.GetGearD());
+		Host.Touch(3, TouchPhase.Began, x, stick.y + stick.height / 2);
+		Host.Step();
 		Host.Touch(3, TouchPhase.Moved, x, stick.y - 120);
 		Host.Step();
 		Host.Touch(3, TouchPhase.Ended, x, stick.y - 120);

@@ -139,8 +139,9 @@ public class ServiceTests
 	public void FuelIsFullOnFreshInstallAndItsShopButtonOpensTheShop()
 	{
 		Play.Fresh();
+		PlayerPrefs.SetInt("CashOilCount", 7);
 		Host.Step(3);
-		Assert.Equal(5, Play.Camera.GetComponent<OilManager>().GetTotalCount());
+		Assert.Equal(5 + 7, Play.Camera.GetComponent<OilManager>().GetTotalCount());
 		TapStart();
 		RP3D.useOil = true;
 		try
@@ -153,6 +154,7 @@ public class ServiceTests
 		}
 		Host.Step();
 		Assert.NotNull(Play.Drawn("Main/original-oilbar-oilbar"));
+		Assert.NotNull(Play.Drawn("Game/num7"));
 		Play.Tap("Main/original-oilbar-Plus button");
 		Assert.Equal(MainGUI.GUIMode.SHOP, Play.Gui.GetMode());
 	}
@@ -182,16 +184,16 @@ public class ServiceTests
 		string sent = Play.Out(() =>
 		{
 			net.PlayLog("me", got.Add);
-			net.CreateID("me", "pw", got.Add);
-			net.LogIn("me", "pw", got.Add);
+			net.CreateID("me", "p&w=1 2", got.Add);
+			net.LogIn("k&pw=m", "pw", got.Add);
 			net.SetScore("me", 100, got.Add);
 			net.GetRank("me", got.Add);
 			Host.Step();
 		});
 		const string api = "Send : http://game-api.example/api/";
 		Assert.Contains(api + "Log/PlayLog.aspx?id=me&gc=1\n", sent);
-		Assert.Contains(api + "acc/CreateID.aspx?id=me&pw=pw\n", sent);
-		Assert.Contains(api + "acc/LogIn.aspx?id=me&pw=pw\n", sent);
+		Assert.Contains(api + "acc/CreateID.aspx?id=me&pw=p%26w%3D1%202\n", sent);
+		Assert.Contains(api + "acc/LogIn.aspx?id=k%26pw%3Dm&pw=pw\n", sent);
 		Assert.Contains(api + "score/SetScore.aspx?id=me&gc=1&sc=100\n", sent);
 		Assert.Contains(api + "score/GetRank.aspx?id=me&gc=1\n", sent);
 		Assert.Equal(new[] { "OK", "OK", "OK", "OK" }, got.GetRange(0, 4).ConvertAll(s => s.Trim()));

@@ -178,6 +178,26 @@ public class StageTests
 		Assert.Empty(Host.exceptions);
 	}
 
+	// A stage with several levels plays the next level before Next goes to the next stage.
+	[Fact]
+	public void NextPlaysTheStagesNextLevelFirst()
+	{
+		Play.Fresh("city1 1");
+		Play.Game.stageObject = new[] { new GameObject("Base"), new GameObject("Level 1"), new GameObject("Level 2") };
+		Host.Step(100);
+		Park();
+		Play.Tap("Game/bus-next-ok_001");
+		Host.Step();
+		Assert.Equal("city1 1", Application.loadedLevelName);
+		Assert.True(GameObject.Find("Level 2") && !GameObject.Find("Level 1"));
+		Host.Step(100);
+		Yaw("DorvotroCar1", 0);
+		Park();
+		Play.Tap("Game/bus-next-ok_001");
+		Host.Step();
+		Assert.Equal("city1 2", Application.loadedLevelName);
+	}
+
 	// Issue 4's crash test.
 	[Fact]
 	public void CrashOrGroundHitFailsAndRetryPutsTheCarBackAtStart()
