@@ -54,7 +54,7 @@ public class ComponentTests
 		orbit.target = numbered.transform;
 		orbit.SetSmoothMode(true);
 		Host.Step();
-		Assert.Equal(44, (Play.Camera.transform.position - Vector3.zero).magnitude, 0);
+		Assert.Equal(44, Play.Camera.transform.position.magnitude, 0);
 
 		GameObject intro = new GameObject("Intro");
 		Camera view = intro.AddComponent<Camera>();
