@@ -6,8 +6,6 @@ public class Game
 
     public static GameNetwork GameNetwork ()
     {
-        GameNetwork gameNetwork = UnityEngine.GameObject.Find("GameNetwork").GetComponent<GameNetwork>();
-
-        return gameNetwork;
+        return UnityEngine.GameObject.Find("GameNetwork").GetComponent<GameNetwork>();
     }
 }

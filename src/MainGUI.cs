@@ -290,7 +290,7 @@ public class MainGUI : MonoBehaviour {
 		Time.timeScale = 1;
 		LoadResource();
 		
-		ratio = Screen.height/(float)800;
+		ratio = Screen.height/800f;
 
 		NGG.SetRatio( ratio );
 		
@@ -1019,7 +1019,7 @@ public class MainGUI : MonoBehaviour {
 					angleHandler = Mathf.Min(Mathf.Max(angleHandler, -360), 360);
 					SendMessage("SetAngleHandler", angleHandler);
 					
-					oldMousePos = (Vector3)position;
+					oldMousePos = position;
 				}else if(touch.fingerId == stickID) {
 					rtGearStick = rtGearRStick;
 					float interval = rtGearStick.width/2;
@@ -1049,9 +1049,7 @@ public class MainGUI : MonoBehaviour {
 	float CalcDistFromHandler(Vector2 position) {
 		Vector2 v = new Vector2(rtHandler.x + rtHandler.width/2, rtHandler.y + rtHandler.height/2);
 		Vector2 d = position - v;
-		float dist = Mathf.Abs(d.magnitude);		
-		
-		return dist;
+		return Mathf.Abs(d.magnitude);
 	}
 	
 	void ProcessMouseInput() {

@@ -243,7 +243,7 @@ public class OilManager : MonoBehaviour
     }
     time.ChangeTime(remainTime * 100);
     
-    if (count < 5 && 0 < remainTime)
+    if (count < MaxCount && 0 < remainTime)
     {
       countTime = true;
     }
