@@ -125,16 +125,16 @@ public class DFCircleButton : DFButton
 				
 				Vector3 cross = Vector3.Cross(newPos, oldPos);
 				
-				float dd = Vector3.Dot(oldPos, newPos);
+				float dot = Vector3.Dot(oldPos, newPos);
 				
-				float ddd = Mathf.Acos(dd) * Mathf.Sign(-cross.z);
+				float deltaAngle = Mathf.Acos(dot) * Mathf.Sign(-cross.z);
 				
-				if(float.IsNaN(ddd))
+				if(float.IsNaN(deltaAngle))
 				{
-					ddd = 0;
+					deltaAngle = 0;
 				}
 				
-				circleAngle += ddd * 180 / 3.14f;
+				circleAngle += deltaAngle * 180 / 3.14f;
 				circleAngle = Mathf.Min(Mathf.Max(circleAngle, -360), 360);
 				oldPosistion = click;
 				

@@ -60,9 +60,9 @@ public class GUILevel : MonoBehaviour
 		view.Add(new NGButton(NG.NGGUI.LAYOUT.LayoutCB, new Rect(-443, 20, 91, 91), "Main/back", new NGButton.delegateResult(ClickedBack), false));
 		lTrophy = new NGLabel(NG.NGGUI.LAYOUT.LayoutCT, new Rect(221, 604, 1, 1), "12", gs, false);
 		view.Add(lTrophy);
-		string clist = "/" + 60;
-		NGLabel ltrophy	 = new NGLabel(NG.NGGUI.LAYOUT.LayoutCT, new Rect(224, 614, 1, 1), clist, gs2, false);
-		view.Add(ltrophy);
+		string maxTrophy = "/" + 60;
+		NGLabel lMaxTrophy	 = new NGLabel(NG.NGGUI.LAYOUT.LayoutCT, new Rect(224, 614, 1, 1), maxTrophy, gs2, false);
+		view.Add(lMaxTrophy);
 	}
 	
 	// Update is called once per frame

@@ -34,12 +34,12 @@ public class GUIMenu : MonoBehaviour
 		txBack = (Texture2D)Resources.Load("Main/back", typeof(Texture2D));
 
 		frameTheme = new NGElement(NG.NGGUI.LAYOUT.LayoutCT, new Rect(0, 0, 1280, 800));
-		NGButton	back = new NGButton(NG.NGGUI.LAYOUT.LayoutLT, new Rect(0, 0, 0, 0), "Theme/theme_01_001", new NGButton.delegateResult(ClickedEasy));
-		NGButton	back2 = new NGButton(NG.NGGUI.LAYOUT.LayoutLT, new Rect(265, 0, 249, 214), "Theme/theme_Opensoon_001");
+		NGButton	theme01 = new NGButton(NG.NGGUI.LAYOUT.LayoutLT, new Rect(0, 0, 0, 0), "Theme/theme_01_001", new NGButton.delegateResult(ClickedEasy));
+		NGButton	themeOpenSoon = new NGButton(NG.NGGUI.LAYOUT.LayoutLT, new Rect(265, 0, 249, 214), "Theme/theme_Opensoon_001");
 		NGElement	frameLevel = new NGElement(NG.NGGUI.LAYOUT.LayoutCT, new Rect(25, 163, 795, 536));
 		frameTheme.Add(frameLevel);
-		frameLevel.Add(back);
-		frameLevel.Add(back2);
+		frameLevel.Add(theme01);
+		frameLevel.Add(themeOpenSoon);
 	}
 
 	private void	ClickedCar(NGElement e)

@@ -702,10 +702,10 @@ public class MainGUI : MonoBehaviour {
 		GUI.DrawTexture(rtBreak, txBreak);
 		
 		// 기어
-		Texture ggear;
-		if(gearD) ggear = txGearD;
-		else ggear = txGearR;
-		GUI.DrawTexture(rtGearBG, ggear, ScaleMode.StretchToFill, true, 4);
+		Texture txGear;
+		if(gearD) txGear = txGearD;
+		else txGear = txGearR;
+		GUI.DrawTexture(rtGearBG, txGear, ScaleMode.StretchToFill, true, 4);
 		GUI.DrawTexture(rtGearStick, txGearStick);
 		
 		// 줌인/아웃 버튼

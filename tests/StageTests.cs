@@ -96,7 +96,6 @@ public class StageTests
 		Assert.InRange(Play.Gui.GetGameTime() - time, 95, 105);
 	}
 
-	// Issue 4's driving test.
 	[Fact]
 	public void DrivingByTouchMovesTurnsAndZooms()
 	{
@@ -198,7 +197,6 @@ public class StageTests
 		Assert.Equal("city1 2", Application.loadedLevelName);
 	}
 
-	// Issue 4's crash test.
 	[Fact]
 	public void CrashOrGroundHitFailsAndRetryPutsTheCarBackAtStart()
 	{
